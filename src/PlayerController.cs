@@ -27,7 +27,7 @@ public class PlayerController : MonoBehaviour {
 
         // Velocity is rebuilt from the keys every frame, so nothing carries over once keys are
         // released.
-        rb.velocity = new Vector3(0, 0, 0);
+        rb.velocity = Vector3.zero;
 
         if (Input.GetKey("w"))
             rb.velocity += new Vector3(1, 0, 0);
